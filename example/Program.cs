@@ -24,4 +24,4 @@ unsafe
     Console.Write(words[i].ToString("X4") + (i % 16 == 15 || i == len - 1 ? "\n" : " "));
 }
 Console.WriteLine("Reset: " + cypr_USB.Reset(0));
-Console.WriteLine("Close: " + cypr_USB.Close());
+Console.WriteLine("Close: " + cypr_USB.Close() + ", " + cypr_USB.Count() + " opened");

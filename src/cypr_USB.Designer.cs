@@ -31,6 +31,7 @@ internal class cypr_USB
 
     public static int Close()        
     {      
+      System.Array.Resize(ref CMPDevice, 0);
       return 0;
     }  // CMP_Close
     

@@ -19,7 +19,7 @@ public unsafe class cypr_USBTests
   }
 
   [Fact]
-  public void Open_counts_all_devices_and_opens_the_matching_ones()
+  public void Open_opens_the_matching_devices_and_Close_releases_them()
   {
     Attach(0x04B4, 0x1004);
     Attach(0x04B4, 0x8613);
@@ -28,6 +28,9 @@ public unsafe class cypr_USBTests
     Assert.Equal(2, cypr_USB.Count());
     Assert.Equal(1500, cypr_USB.timeout_Len(1));
     Assert.Equal(-1, cypr_USB.timeout_Len(2));
+    Assert.Equal(0, cypr_USB.Close());
+    Assert.Equal(0, cypr_USB.Count());
+    Assert.Equal(-1, cypr_USB.Reset(0));
   }
 
   [Fact]
