@@ -18,8 +18,12 @@ unsafe
 
   int len = cypr_USB.buffer_Len(0);
   ushort[] words = new ushort[len];
+  int read;
   fixed (ushort* buffer = words)
-    Console.WriteLine("Read: " + cypr_USB.Read(0, buffer, &len) + ", " + len + " words read");
+    read = cypr_USB.Read(0, buffer, &len);
+  if (read != 0)
+    len = 0;   // a failed read gives no words
+  Console.WriteLine("Read: " + read + ", " + len + " words read");
   for (int i = 0; i < len; i++)
     Console.Write(words[i].ToString("X4") + (i % 16 == 15 || i == len - 1 ? "\n" : " "));
 }

@@ -136,7 +136,7 @@ internal class cypr_USB
       {
         length = (*len)*2;
         buf = new Byte[length];
-        CMPDevice[devID].BulkInEndPt.XferData(ref buf, ref length);  
+        if(!CMPDevice[devID].BulkInEndPt.XferData(ref buf, ref length)) return -1;  
         j = 0;
 			  if (j<(*len))
 		    {

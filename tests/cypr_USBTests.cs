@@ -71,6 +71,7 @@ public unsafe class cypr_USBTests
     fixed (ushort* buffer = words)
     {
       Assert.Equal(0, cypr_USB.Read(0, buffer, &len));
+      Assert.Equal(-1, cypr_USB.Read(0, buffer, &len));   // nothing left to send
       Assert.Equal(-1, cypr_USB.Read(1, buffer, &len));
     }
     Assert.Equal(2, len);
