@@ -26,7 +26,7 @@ internal class cypr_USB
            CMPDevice[CMPDevice.Length-1].BulkInEndPt.TimeOut = 1500;   //CMP default
         }
       }  
-      return (int)(USBDevice.Count);
+      return USBDevice.Count;
     }           //Open
 
     public static int Close()        
@@ -82,7 +82,7 @@ internal class cypr_USB
     public static int buffer_Len ( int devID ) 
     {      
       if(devID>=0&&devID<CMPDevice.Length)
-         return (int)(CMPDevice[devID].BulkInEndPt.XferSize)/2;      
+         return CMPDevice[devID].BulkInEndPt.XferSize/2;      
       return -1;
     }  //GetBufferSize   
     
