@@ -59,11 +59,9 @@ internal class cypr_USB
     {      
       if(devID>=0&&devID<CMPDevice.Length)
       {
-         int temp_len;
-         temp_len = *buffSize;
-         if(temp_len%256!=0)
+         if(*buffSize%256!=0)
          {
-           *buffSize =(temp_len/256+1)*256;
+           *buffSize =(*buffSize/256+1)*256;
          }
          CMPDevice[devID].BulkInEndPt.XferSize = *buffSize*2; 
         return 0;
@@ -141,17 +139,13 @@ internal class cypr_USB
 			  if (j<(*len))
 		    {
     			i = 1;
-				unsafe
-				{
-                   byte *tempPTR = (byte*)buffer-1;
 				   do
 				   {
-                	(*(tempPTR+i))=buf[i-1];
+                	*((byte*)buffer+i-1) = buf[i-1];
                 	*((byte*)buffer+i) = buf[i];  
                 	j=j+1;		 
                 	i = i+2;
 				   }while(j<*len);
-				}
 		    }
         if(*len*2!=length) *len = length/2; //if lengths are not the same, length should be length2.
         return 0;
